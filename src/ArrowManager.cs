@@ -1,0 +1,62 @@
+/*
+ * Spawns pooled arrows on SpawnArrow, queues them and announces ArrowSpawned. On a round change it
+ * despawns all arrows and spawns a fresh one. When Fired arrives and the current round's
+ * followArrow is set, camera 1 follows the newest arrow.
+ */
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+public class ArrowManager : MonoBehaviour {
+
+	public Transform arrow; //what arrow are we using
+	public Transform star; //preshoot indicator
+
+	public Transform currentArrow; // current arrow in queue
+
+	public CameraChanger cameraChanger; // change view logic based on firing, when to reset, wether or not to follow
+
+	public Player player; // just a linkage
+
+	public GameManager gameManager;
+
+	private Queue<Transform> activeArrows = new Queue<Transform>();
+	void Start () {
+		Messenger.AddListener("SpawnArrow", OnSpawnArrow);
+		Messenger.AddListener("Fired", OnFired);
+		Messenger.AddListener<Player.Round>("RoundChanged", OnRoundChanged);
+	}
+
+	/// <summary>
+	/// on round changed, remove existing arrows, spawn again
+	/// </summary>
+	void OnRoundChanged(Player.Round r){
+		PoolManager.Pools["Arrow"].DespawnAll();
+		// Clearing the queue keeps it in step with the pool after DespawnAll.
+		activeArrows.Clear();
+		OnSpawnArrow();
+	}
+
+	/// <summary>
+	/// spawn a new arrow, draw arrow point star, keep only 4
+	/// </summary>
+	void OnSpawnArrow(){
+		currentArrow = PoolManager.Pools["Arrow"].Spawn(arrow);
+		activeArrows.Enqueue(currentArrow);
+		// The queue holds at most 4 arrows: a fifth spawn dequeues the oldest and passes it to the
+		// Star pool's Despawn.
+		if(activeArrows.Count>4){
+			Transform toRemove = activeArrows.Dequeue();
+			PoolManager.Pools["Star"].Despawn(toRemove);
+		}
+		Messenger.Broadcast("ArrowSpawned");
+	}
+	/// <summary>
+	/// check if we are following arrow and adjust
+	/// </summary>
+	void OnFired(){
+		// The current level and round indexes must both be in range when a shot is fired.
+		if(player.levels[player.currentLevel].rounds[player.currentRound].followArrow){
+			cameraChanger.ChangeToAndFollow(1, currentArrow.transform);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Boundary : MonoBehaviour {
+
+	void OnTriggerEnter(Collider c){
+		Messenger.Broadcast("BoundaryHit", c.gameObject);
+	}
+
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// 不需要参数的委托
+/// </summary>
+public delegate void Callback();
