@@ -20,6 +20,7 @@ public class ArrowManager : MonoBehaviour {
 	public GameManager gameManager;
 
 	private Queue<Transform> activeArrows = new Queue<Transform>();
+	private Player.Round round; // the round that RoundChanged handed on, whose weaponType is thrown
 	void Start () {
 		Messenger.AddListener("SpawnArrow", OnSpawnArrow);
 		Messenger.AddListener("Fired", OnFired);
@@ -30,6 +31,7 @@ public class ArrowManager : MonoBehaviour {
 	/// on round changed, remove existing arrows, spawn again
 	/// </summary>
 	void OnRoundChanged(Player.Round r){
+		round = r;
 		PoolManager.Pools["Arrow"].DespawnAll();
 		// Clearing the queue keeps it in step with the pool after DespawnAll.
 		activeArrows.Clear();
@@ -40,7 +42,10 @@ public class ArrowManager : MonoBehaviour {
 	/// spawn a new arrow, draw arrow point star, keep only 4
 	/// </summary>
 	void OnSpawnArrow(){
-		currentArrow = PoolManager.Pools["Arrow"].Spawn(arrow);
+		if(round.weaponType == Player.Round.WeaponTypes.Star)
+			currentArrow = PoolManager.Pools["Star"].Spawn(star);
+		else
+			currentArrow = PoolManager.Pools["Arrow"].Spawn(arrow);
 		activeArrows.Enqueue(currentArrow);
 		// The queue holds at most 4 arrows: a fifth spawn dequeues the oldest and passes it to the
 		// Star pool's Despawn.
