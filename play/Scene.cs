@@ -276,7 +276,8 @@ namespace Play
             apple.applePiece = piece.transform;
             apple.appleClip = new AudioClip("apple burst");
 
-            // Three levels of four rounds: 30 m, the bonus round, 40 m at a turned target, a star round at 20 m.
+            // Three levels of four rounds: 30 m, the bonus round, 40 m at a turned target, and 20 m, where
+            // Extra Hard throws stars. Each level starts 5 m farther back than the one before.
             ArrowManager arrows = Make("ArrowManager", null, 0, 0, 0).AddComponent<ArrowManager>();
             arrows.arrow = arrow.transform;
             arrows.star = star.transform;
@@ -312,10 +313,11 @@ namespace Play
                     s.bowPower = spawns[i, 2];
                     s.targetRotation = spawns[i, 3];
                     Player.Round r = l.rounds[i] = new Player.Round();
-                    r.roundTitle = new[] { "Round 1", "Bonus Round", "Round 3", "Star Round" }[i];
+                    bool stars = i == 3 && level == 2;
+                    r.roundTitle = stars ? "Star Round" : new[] { "Round 1", "Bonus Round", "Round 3", "Round 4" }[i];
                     r.bonusRound = i == 1;
                     r.followArrow = i != 1;
-                    r.weaponType = i == 3 ? Player.Round.WeaponTypes.Star : Player.Round.WeaponTypes.Bow;
+                    r.weaponType = stars ? Player.Round.WeaponTypes.Star : Player.Round.WeaponTypes.Bow;
                     r.maxArrows = i == 1 ? 1 : 3;
                     r.scores = new int[r.maxArrows];
                 }

@@ -53,6 +53,18 @@ public sealed class Village : IDisposable
         return v;
     }
 
+    /// <summary>Ends the current round as its shots would: each scores, then the view resets while playing.</summary>
+    public string EndRound(int score)
+    {
+        Player p = (Player)UnityEngine.Object.FindObjectOfType(typeof(Player));
+        Player.Round r = p.levels[p.currentLevel].rounds[p.currentRound];
+        int start = output.GetStringBuilder().Length;
+        for (int i = r.arrow; i < r.maxArrows; i++) Messenger.Broadcast("ShotScored", score);
+        if (GameManager.State == GameManager.GameState.Playing) Messenger.Broadcast("ArrowResetView");
+        Do("wait 0.1");
+        return output.ToString().Substring(start);
+    }
+
     public void Dispose()
     {
         Console.SetOut(standardOutput);
