@@ -10,6 +10,7 @@ namespace Play
 {
     public class Driver
     {
+        const string Usage = "Commands: tap NAME, aim DX DY, draw DY, release, key escape, wait SECONDS, background, foreground, show NAME, quit.";
         bool drawing;
         GameManager.GameState state = GameManager.GameState.None;
         string shownCamera;
@@ -59,7 +60,7 @@ namespace Play
                     Engine.Quit();
                     return false;
                 default:
-                    Console.WriteLine("Commands: tap NAME, aim DX DY, draw DY, release, key escape, wait SECONDS, background, foreground, show NAME, quit.");
+                    Console.WriteLine(Usage);
                     return true;
             }
             Frames(1);
@@ -118,7 +119,14 @@ namespace Play
             while ((line = Console.ReadLine()) != null)
             {
                 Console.WriteLine("> " + line);
-                if (!driver.Do(line)) return;
+                try
+                {
+                    if (!driver.Do(line)) return;
+                }
+                catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+                {
+                    Console.WriteLine(Usage);
+                }
             }
             Engine.Quit();
         }
