@@ -50,7 +50,7 @@ public class ScoreTests
             Assert.Equal(25, GameObject.Find("TargetRig").transform.rotation.eulerAngles.y, 3);
             Assert.Equal(1.2f, Village.Find<Bow>("Bow").powerPercentage);
             WindManager wind = (WindManager)Object.FindObjectOfType(typeof(WindManager));
-            float speed = Mathf.Clamp(wind.velocity.x, 0, 9) + Mathf.Clamp(-wind.velocity.x, 0, 9);
+            float speed = System.Math.Abs(wind.velocity.x);
             Assert.Equal(speed / 3, wind.windAudio.volume, 4);
             Assert.Equal(50 * speed / 3, wind.windParticles.maxEmission, 3);
             Assert.Equal(wind.velocity.x < 0 ? 180 : 0, wind.windArrow.transform.rotation.eulerAngles.z, 3);
