@@ -48,7 +48,6 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Collider thisCollider;
         public Collider otherCollider;
     }
 
