@@ -73,11 +73,11 @@ namespace Play
         /// <summary>Runs frames, printing the game state and the camera that shows whenever they change.</summary>
         public void Frames(int count)
         {
+            CameraChanger cameras = (CameraChanger)UnityEngine.Object.FindObjectOfType(typeof(CameraChanger));
             for (int i = 0; i < count; i++)
             {
                 Engine.Frame();
                 if (GameManager.State != state) Console.WriteLine("state: " + (state = GameManager.State));
-                CameraChanger cameras = (CameraChanger)UnityEngine.Object.FindObjectOfType(typeof(CameraChanger));
                 Camera on = cameras == null ? null : cameras.allCameras.Find(c => c.enabled);
                 if (on != null && on.name != shownCamera) Console.WriteLine("camera: " + (shownCamera = on.name));
             }
