@@ -2,7 +2,8 @@
  * Keeps the apple on a head transform while it is armed, and once struck waits maxTimeAfterStruck
  * seconds before reporting a result through Messenger. An armed hit hides the apple, plays a sound
  * and throws pieces from the Arrow pool, and scores 10. If the apple was disarmed in the meantime,
- * the delayed result is a -1 miss with a view reset. Either way it disarms itself afterwards.
+ * the delayed result is a -1 miss with a view reset. Either way it restores its scale and disarms
+ * itself afterwards.
  */
 using UnityEngine;
 
@@ -41,12 +42,12 @@ public class Apple : MonoBehaviour {
 				struck = false;
 				if(!ignoreTarget){
 					Messenger.Broadcast("ShotScored", 10);
-					// Restores the scale that was zeroed when the apple was hit.
-					transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 				}else{
 					Messenger.Broadcast("ShotScored", -1);
 					Messenger.Broadcast("ArrowResetView");
 				}
+				// Restores the scale that was zeroed when the apple was hit.
+				transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 				ignoreTarget = true;
 			}
 		}

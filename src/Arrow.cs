@@ -215,11 +215,11 @@ public class Arrow : MonoBehaviour
 	/// <param name="go">Go.</param>
 	void OnBoundaryHit(GameObject go){
 		// Every arrow listens for this message, so only the arrow named in it reacts: it scores 0
-		// and starts the reset timer.
+		// (a bonus arrow's result comes from its miss timer) and starts the reset timer.
 		if(active && (gameObject==go)){
 			startWaitTimer=true;
 			active=false;
-			Messenger.Broadcast("ShotScored", 0);
+			if(!bonusArrow) Messenger.Broadcast("ShotScored", 0);
 		}
 	}
 	/// <summary>
@@ -279,6 +279,7 @@ public class Arrow : MonoBehaviour
 		// Clears the per-shot flags so a reused arrow starts unfired and non-bonus, and lifts the
 		// kinematic lock left by a hit.
 		elaspedWaitTime=0;
+		elapsedMissTime=0;
 		bonusArrow =false;
 		active=false;
 		fired=false;

@@ -47,11 +47,11 @@ public class ArrowManager : MonoBehaviour {
 		else
 			currentArrow = PoolManager.Pools["Arrow"].Spawn(arrow);
 		activeArrows.Enqueue(currentArrow);
-		// The queue holds at most 4 arrows: a fifth spawn dequeues the oldest and passes it to the
-		// Star pool's Despawn.
+		// The queue holds at most 4 arrows: a fifth spawn dequeues the oldest and returns it to the
+		// pool of the round's weapon, which it came from.
 		if(activeArrows.Count>4){
 			Transform toRemove = activeArrows.Dequeue();
-			PoolManager.Pools["Star"].Despawn(toRemove);
+			PoolManager.Pools[round.weaponType == Player.Round.WeaponTypes.Star ? "Star" : "Arrow"].Despawn(toRemove);
 		}
 		Messenger.Broadcast("ArrowSpawned");
 	}

@@ -28,7 +28,7 @@ public class SceneCamera : MonoBehaviour
     public void EnableSceneCamera()
     {        
         camera.enabled = true;
-        uiCamera.enabled = false;
+        mainCamera.enabled = false;
         uiCamera.enabled = true;
     }
 	void Start () 

@@ -195,6 +195,8 @@ public class Star : MonoBehaviour
     void OnSpawned()
     {
         active = true;
+        fired = false;
+        rigidbody.isKinematic = false;
         transform.position = spawnLocation.position;
         transform.rotation = spawnLocation.rotation;
     }

@@ -54,7 +54,7 @@ public class Tree: MonoBehaviour {
 
         rotateVector.x = currentAngle;
 
-        // Rotate applies rotateVector as a relative step each frame, in local space by default.
-        leaves.Rotate(rotateVector);
+        // The leaves are set to the current angle about x, in local space.
+        leaves.localRotation = Quaternion.Euler(rotateVector);
     }
 }

@@ -25,6 +25,12 @@ public class BonusTests
             Assert.DoesNotContain("[ScorePopup]", v.Do("wait 1.7"));
             Assert.Contains("[ScorePopup] +10", v.Do("wait 0.2"));
             Assert.Contains("[R2] 10", v.Printed);
+            // Three games on, the arrow that struck the apple is the bonus arrow again.
+            v.Do("wait 3");
+            for (int round = 0; round < 11; round++)
+                if (v.EndRound(0).Contains("[Panel] Game Complete")) v.Do("tap Replay");
+            v.Do("aim 60 0", "wait 0.1", "draw -200");
+            Assert.DoesNotContain("[ShotScore]", v.Do("release", "wait 2.95"));
         }
     }
 
@@ -44,12 +50,14 @@ public class BonusTests
         }
     }
 
-    [Fact]
-    public void NothingHitScoresNothingAfterTheMissTime()
+    [Theory]
+    [InlineData("aim 60 0")]
+    [InlineData("aim 0 300")]
+    public void NothingHitOrLeavingThePlaySpaceScoresNothingOnceAfterTheMissTime(string aim)
     {
         using (Village v = BonusRound())
         {
-            v.Do("aim 60 0", "wait 0.1", "draw -200");
+            v.Do(aim, "wait 0.1", "draw -200");
             Assert.DoesNotContain("[ShotScore]", v.Do("release", "wait 2.9"));
             Assert.Contains("[ShotScore] 0!", v.Do("wait 0.15"));
             Assert.Equal(0, ((Player)Object.FindObjectOfType(typeof(Player))).levels[0].rounds[1].TotalScore);
@@ -67,6 +75,7 @@ public class BonusTests
             Assert.DoesNotContain("+10", result);
             Assert.Contains("[ShotScore] 0!", result);
             Assert.Contains("[RoundTitle] Round 3", result);
+            Assert.Equal(new Vector3(1, 1, 1), GameObject.Find("Apple").transform.localScale);
         }
     }
 }

@@ -54,6 +54,9 @@ public class ScoreTests
             Assert.Equal(speed / 3, wind.windAudio.volume, 4);
             Assert.Equal(50 * speed / 3, wind.windParticles.maxEmission, 3);
             Assert.Equal(wind.velocity.x < 0 ? 180 : 0, wind.windArrow.transform.rotation.eulerAngles.z, 3);
+            v.Do("wait 1");
+            Tree tree = Village.Find<Tree>("Tree1");
+            Assert.Equal(Quaternion.Euler(tree.currentAngle, 0, 0), tree.leaves.localRotation);
         }
     }
 
