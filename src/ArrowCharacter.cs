@@ -42,10 +42,10 @@ public class ArrowCharacter : MonoBehaviour
 	{
 	    varpdestination.position = varpsource.position;
 	    varpdestination.rotation = varpsource.rotation;
-	    foreach (Transform Transformtmp in varpdestination) {
-	        Transform Transformsource = varpsource.Find(Transformtmp.name);
-	        if ((bool)Transformsource){            
-	            metcopytransforms(Transformsource, Transformtmp);
+	    foreach (Transform varchild in varpdestination) {
+	        Transform varsourcechild = varpsource.Find(varchild.name);
+	        if (varsourcechild){            
+	            metcopytransforms(varsourcechild, varchild);
 	        }
 	     }
 	}
@@ -53,9 +53,9 @@ public class ArrowCharacter : MonoBehaviour
 	public void metgoragdoll(){
 	    // The ragdoll is a new instance, not a pooled one, and it is announced through
 	    // RagdollCreated before its bones take the character's pose.
-	    Transform Transformvarluragdoll = (Transform) Instantiate(vargamragdoll, transform.position, transform.rotation);
-	    Messenger.Broadcast("RagdollCreated", Transformvarluragdoll.gameObject);
-		this.metcopytransforms(this.transform, Transformvarluragdoll);
+	    Transform varragdoll = (Transform) Instantiate(vargamragdoll, transform.position, transform.rotation);
+	    Messenger.Broadcast("RagdollCreated", varragdoll.gameObject);
+		metcopytransforms(transform, varragdoll);
 	}
 
 	/// <summary>
