@@ -62,7 +62,7 @@ public class Apple : MonoBehaviour {
 				appleAudio.PlayOneShot(appleClip);
 				transform.localScale = Vector3.zero;
 				for(int i = 0; i<numberOfApplePieces; i++){
-					Transform p = (Transform)PoolManager.Pools["Arrow"].Spawn(applePiece);
+					Transform p = PoolManager.Pools["Arrow"].Spawn(applePiece);
 					p.position=targetPosition.position;
 					p.rotation = Random.rotation;
 					p.rigidbody.isKinematic=false;

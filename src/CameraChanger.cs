@@ -81,7 +81,6 @@ public class CameraChanger : MonoBehaviour
 		// ChangeTo clears following, so it must run before following is set to true below.
 		ChangeTo(cameraIndex);
 		Camera c = allCameras[cameraIndex];
-		Transform t = c.transform;
 		target=_target;
 		currentCamera=c;
 		following=true;

@@ -43,7 +43,7 @@ public class WindManager : MonoBehaviour {
         
         windParticles.maxEmission = windParticles.minEmission = (maximumParticles * (vel / absoluteMaximum));
 		
-		bool right = (Random.value > 0.5) ? true : false;
+		bool right = Random.value > 0.5;
 		
 		// The direction is applied only as a sign on x, after the strength effects above. A
 		// negative vel turns the arrow 180 degrees and reverses the particle drift.

@@ -10,7 +10,7 @@ public class clstrigger : MonoBehaviour {
 	{
 		if(varsource.name=="bumper")
 		{
-		    clskinetify varobjmovement=(this.gameObject).GetComponent<clskinetify>();
+		    clskinetify varobjmovement=GetComponent<clskinetify>();
 		    if(varobjmovement!=null)
 		    	varobjmovement.metgodriven();
 		}
