@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on.</summary>
+/// <summary>The rules that play rests on: messages, rings, high scores and the wind.</summary>
 public class RuleTests
 {
     [Fact]
